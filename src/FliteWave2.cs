@@ -1,0 +1,28 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace FliteNet
+{
+    public partial class FliteWave
+    {
+
+        unsafe cst_wave_struct* wave;
+
+        /// <summary>
+        /// The native buffer is freed only when disposing is true.
+        /// </summary>
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+                this.FinalizerImp();
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+    }
+
+}
