@@ -7,14 +7,14 @@ namespace Example
     {
         static void Print(string step, FliteWave wave)
         {
-            Console.WriteLine("{0,-22} rate {1} Hz, channels {2}, bits {3}, samples {4}, length {5} s",
+            Console.WriteLine("{0,-26} rate {1} Hz, channels {2}, bits {3}, samples {4}, length {5} s",
                 step, wave.SamplingRate, wave.ChannelsCount, wave.BitsPerSample, wave.SamplesCount, wave.Length);
         }
 
         static void Main()
         {
             var wave = new FliteWave(8000, 1, 16);
-            Print("new FliteWave(8000)", wave);
+            Print("new FliteWave(8000, 1, 16)", wave);
             wave.Resize(12000);
             Print("Resize(12000)", wave);
             wave.Amplify(1.5);
