@@ -93,7 +93,7 @@ namespace FliteNet
                 throw new ArgumentException("Supported value for channelsCount is 1.", "channelsCount");
             if (bitsPerSample != 16)
                 throw new ArgumentException("Supported value for bitsPerSample is 16.", "bitsPerSample");
-            var wave = Module1.new_wave();
+            var wave = NativeMethods.new_wave();
             this.wave = wave;
             if (wave == null)
                 throw new ApplicationException("new_wave() failed.");
@@ -109,7 +109,7 @@ namespace FliteNet
                 throw new ArgumentOutOfRangeException("channelsCount");
             if (channelsCount != 1)
                 throw new ArgumentException("Supported value for channelsCount is 1.", "channelsCount");
-            var wave = Module1.new_wave();
+            var wave = NativeMethods.new_wave();
             this.wave = wave;
             if (wave == null)
                 throw new ApplicationException("new_wave() failed.");
@@ -121,7 +121,7 @@ namespace FliteNet
         {
             if (samplingRate <= 0)
                 throw new ArgumentOutOfRangeException("samplingRate");
-            var wave = Module1.new_wave();
+            var wave = NativeMethods.new_wave();
             this.wave = wave;
             if (wave == null)
                 throw new ApplicationException("new_wave() failed.");
@@ -137,7 +137,7 @@ namespace FliteNet
             var wave = this.wave;
             if (wave != null)
             {
-                Module1.delete_wave(wave);
+                NativeMethods.delete_wave(wave);
                 this.wave = null;
             }
         }
@@ -150,21 +150,21 @@ namespace FliteNet
             // The current channel count is passed along so resizing keeps the buffer's channel
             // layout.
             var channelsCount = wave == null ? 0 : wave->num_channels;
-            Module1.cst_wave_resize(wave, samplesCount, channelsCount);
+            NativeMethods.cst_wave_resize(wave, samplesCount, channelsCount);
         }
 
         public unsafe void Resample(int samplingRate)
         {
             if (samplingRate < 1)
                 throw new ArgumentOutOfRangeException("samplingRate");
-            Module1.cst_wave_resample(wave, samplingRate);
+            NativeMethods.cst_wave_resample(wave, samplingRate);
         }
 
         public unsafe void Amplify(double factor)
         {
             // The factor is passed as fixed point with 65536 as 1.0, so 1.5 becomes 98304 and any
             // finer fraction is dropped.
-            Module1.cst_wave_rescale(wave, (int)(factor * 65536));
+            NativeMethods.cst_wave_rescale(wave, (int)(factor * 65536));
         }
 
         public unsafe void Append(FliteWave fliteWave)
@@ -181,13 +181,13 @@ namespace FliteNet
             var channelsCount = wave == null ? 0 : wave->num_channels;
             if (channelsCount != (wave2 == null ? 0 : wave2->num_channels))
                 throw new ArgumentException("Invalid ChannelsCount.", "fliteWave");
-            Module1.concat_wave(wave2, wave);
+            NativeMethods.concat_wave(wave2, wave);
         }
 
         public unsafe FliteWave Clone()
         {
             // If the copy comes back null, the internal constructor throws ArgumentNullException.
-            return new FliteWave(Module1.copy_wave(wave));
+            return new FliteWave(NativeMethods.copy_wave(wave));
         }
 
     }

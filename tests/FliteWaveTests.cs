@@ -9,9 +9,9 @@ namespace FliteNet.Tests
         // A buffer made and filled through libflite, then wrapped as the library wraps its own.
         static unsafe FliteWave Make(int samplingRate, params short[] samples)
         {
-            var wave = Module1.new_wave();
+            var wave = NativeMethods.new_wave();
             wave->sample_rate = samplingRate;
-            Module1.cst_wave_resize(wave, samples.Length, 1);
+            NativeMethods.cst_wave_resize(wave, samples.Length, 1);
             for (var i = 0; i < samples.Length; i++)
                 wave->samples[i] = samples[i];
             return new FliteWave(wave);

@@ -14,7 +14,7 @@ namespace FliteNet
     }
 
     // The cst_wave functions of Debian's libflite1.
-    internal static unsafe class Module1
+    internal static unsafe class NativeMethods
     {
         const string Library = "libflite.so.1";
 
