@@ -14,7 +14,7 @@ namespace FliteNet
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             if (disposing)
-                this.FinalizerImp();
+                this.ReleaseWave();
         }
 
         public void Dispose()

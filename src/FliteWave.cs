@@ -71,7 +71,7 @@ namespace FliteNet
 
         internal unsafe FliteWave(cst_wave_struct* wave)
         {
-            // The native pointer passed here is released later by FinalizerImp.
+            // The native pointer passed here is released later by ReleaseWave.
             if (wave == null)
                 throw new ArgumentNullException("wave");
             this.wave = wave;
@@ -129,8 +129,7 @@ namespace FliteNet
             wave->num_channels = 1;
         }
 
-        unsafe void
-        FinalizerImp()
+        unsafe void ReleaseWave()
         {
             // Clearing the field makes repeated calls do nothing and makes the readers report 0 or
             // NaN.
