@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace FliteNet
 {
@@ -11,7 +10,7 @@ namespace FliteNet
         /// <summary>
         /// The native buffer is freed only when disposing is true.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (disposing)
                 this.ReleaseWave();
