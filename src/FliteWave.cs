@@ -93,8 +93,7 @@ namespace FliteNet
                 throw new ArgumentException("Supported value for channelsCount is 1.", "channelsCount");
             if (bitsPerSample != 16)
                 throw new ArgumentException("Supported value for bitsPerSample is 16.", "bitsPerSample");
-            var wave = NativeMethods.new_wave();
-            this.wave = wave;
+            wave = NativeMethods.new_wave();
             if (wave == null)
                 throw new ApplicationException("new_wave() failed.");
             wave->sample_rate = samplingRate;
@@ -109,8 +108,7 @@ namespace FliteNet
                 throw new ArgumentOutOfRangeException("channelsCount");
             if (channelsCount != 1)
                 throw new ArgumentException("Supported value for channelsCount is 1.", "channelsCount");
-            var wave = NativeMethods.new_wave();
-            this.wave = wave;
+            wave = NativeMethods.new_wave();
             if (wave == null)
                 throw new ApplicationException("new_wave() failed.");
             wave->sample_rate = samplingRate;
@@ -121,8 +119,7 @@ namespace FliteNet
         {
             if (samplingRate <= 0)
                 throw new ArgumentOutOfRangeException("samplingRate");
-            var wave = NativeMethods.new_wave();
-            this.wave = wave;
+            wave = NativeMethods.new_wave();
             if (wave == null)
                 throw new ApplicationException("new_wave() failed.");
             wave->sample_rate = samplingRate;
