@@ -167,17 +167,16 @@ namespace FliteNet
         {
             if (fliteWave == null)
                 throw new ArgumentNullException("fliteWave");
-            cst_wave_struct* wave = fliteWave.wave;
-            var samplingRate = wave == null ? 0 : wave->sample_rate;
-            var wave2 = this.wave;
+            cst_wave_struct* appended = fliteWave.wave;
+            var samplingRate = appended == null ? 0 : appended->sample_rate;
             // Both buffers must agree on sample rate and channel count before their samples are
             // joined into this one.
-            if (samplingRate != (wave2 == null ? 0 : wave2->sample_rate))
+            if (samplingRate != (wave == null ? 0 : wave->sample_rate))
                 throw new ArgumentException("Invalid SamplingRate.", "fliteWave");
-            var channelsCount = wave == null ? 0 : wave->num_channels;
-            if (channelsCount != (wave2 == null ? 0 : wave2->num_channels))
+            var channelsCount = appended == null ? 0 : appended->num_channels;
+            if (channelsCount != (wave == null ? 0 : wave->num_channels))
                 throw new ArgumentException("Invalid ChannelsCount.", "fliteWave");
-            NativeMethods.concat_wave(wave2, wave);
+            NativeMethods.concat_wave(wave, appended);
         }
 
         public unsafe FliteWave Clone()
