@@ -130,7 +130,6 @@ namespace FliteNet
         {
             // Clearing the field makes repeated calls do nothing and makes the readers report 0 or
             // NaN.
-            var wave = this.wave;
             if (wave != null)
             {
                 NativeMethods.delete_wave(wave);
@@ -142,7 +141,6 @@ namespace FliteNet
         {
             if (samplesCount <= 0)
                 throw new ArgumentOutOfRangeException("samplesCount");
-            var wave = this.wave;
             // The current channel count is passed along so resizing keeps the buffer's channel
             // layout.
             var channelsCount = wave == null ? 0 : wave->num_channels;
